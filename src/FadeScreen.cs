@@ -1,0 +1,4 @@
+/// <summary>
+/// The screen behind the battle, shown and hidden by PartyController.
+/// </summary>
+public class FadeScreen : Screen { }

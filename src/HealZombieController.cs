@@ -63,7 +63,7 @@ public class HealZombieController : EnemyController
                     }
                     else
                     {// if he is too close to his ally so he moves back.  He will always try to move back to the max of his endurance
-                        if (unit.stats.endurance.max > distanceToAlly.magnitude - maxShootDist) {
+                        if (unit.stats.endurance.max > maxShootDist - distanceToAlly.magnitude) {
                             // The offset is negative here, so the unit steps away until it is
                             // maxShootDist from the ally. With the ally 2 away and radius 8, it
                             // steps back 6.

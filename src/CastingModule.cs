@@ -77,8 +77,9 @@ public class CastingModule : MonoBehaviour
         {
             _actions.Remove(action);
 
-            // If the selected action was removed, the selection steps back one and wraps.
-            if (_index == index) Transition(-1);
+            // If the selected action or one before it was removed, the selection steps back one
+            // and wraps, so it stays inside the shorter list.
+            if (_index >= index) Transition(-1);
 
             return true;
         }

@@ -1,0 +1,112 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>The rules and error paths that the jobs rest on.</summary>
+public class RuleTests : Play
+{
+    [Fact]
+    public void DamageFloorMagicFreezeAndAggro()
+    {
+        Battle();
+        Place("Boss Zombie", -3f, 0f);
+        Cast("Mage", "Attack", -3f, 0f);
+        Assert.Equal(90f - 1f, Health("Boss Zombie"));
+        Place("Boss Zombie", 20f, 20f);
+        Place("Robot", -1f, 0f);
+        Cast("Mage", "Frost Bolt", -1f, 0f);
+        Assert.Equal(40f - (14f - 2f), Health("Robot"));
+        Assert.True(Unit("Robot").casting.frozen);
+        Place("Robot", -3f, 2f);
+        Cast("Knight", "Taunt", -3f, 2f);
+        Assert.Same(Unit("Knight").transform, Unit("Robot").casting.GetLockedTarget());
+    }
+
+    [Fact]
+    public void SweepKeepsTheArcTheTargetCountAndNotSelf()
+    {
+        Battle();
+        Place("Robot", -3f, 2f);
+        Place("Boss Zombie", -3.2f, 1.2f);
+        Place("Heal Zombie", -3f, 2.9f);
+        Place("Mage", -5f, 2f);
+        Cast("Knight", "Taunt", -2f, 2f);
+        Assert.Equal(40f - 3f, Health("Robot"));
+        Assert.Equal(90f - 1f, Health("Boss Zombie"));
+        Assert.Equal(35f, Health("Heal Zombie"));
+        Assert.Equal(40f, Health("Mage"));
+        Assert.Equal(60f, Health("Knight"));
+    }
+
+    [Fact]
+    public void InvisibilityLastsThroughWalksAndEndsWithAnotherAction()
+    {
+        Battle();
+        Cast("Rogue", "Invisibility", -4f, -2f);
+        Cast("Rogue", "Walk", -3f, -2f);
+        Do("wait 0.5");
+        Assert.True(Unit("Rogue").casting.GetInvisibilityTime() > 0f);
+        Place("Robot", -2f, -2f);
+        Cast("Rogue", "Attack", -2f, -2f);
+        Assert.True(Unit("Robot").stats.health.state < 40f);
+        Assert.True(Unit("Rogue").casting.GetInvisibilityTime() <= 0f);
+    }
+
+    [Fact]
+    public void TimedFreezeDoesNotExtendAFreeze()
+    {
+        Battle();
+        CastingModule robot = Unit("Robot").casting;
+        robot.Freeze(2f);
+        Do("wait 1");
+        robot.Freeze(5f);
+        Do("wait 1.1");
+        Assert.False(robot.frozen);
+    }
+
+    [Fact]
+    public void EqualBuffResetsItsTime()
+    {
+        Battle();
+        StatMod haste = ((TimedBuff)scene.lootItem.action).mod;
+        Unit("Mage").casting.AddBuff(haste, 10f);
+        Do("wait 6");
+        Unit("Mage").casting.AddBuff(haste, 10f);
+        Assert.Equal(7f, Unit("Mage").stats.speed.max);
+        Do("wait 6");
+        Assert.Equal(7f, Unit("Mage").stats.speed.max);
+        Do("wait 4.1");
+        Assert.Equal(5f, Unit("Mage").stats.speed.max);
+    }
+
+    [Fact]
+    public void InventoryRefusesDuplicatesAndOccupiedSlots()
+    {
+        Battle();
+        InventoryModule inventory = Unit("Knight").inventory;
+        inventory.AddItem(scene.lootItem);
+        inventory.AddItem(scene.lootItem);
+        Assert.Equal(1, inventory.bagPointer);
+        inventory.AddItem(Object.Instantiate(scene.lootItem));
+        inventory.Equip(0);
+        inventory.Equip(1);
+        Assert.Equal(0, inventory.gearIndices[(int)EquipmentSlot.FEET]);
+        // Unequipping the selected last action leaves a valid selection.
+        while (!Unit("Knight").casting.action.name.StartsWith("Haste")) Do("W");
+        Do("B", "click Gear FEET", "wait 0.1");
+        Assert.Equal(3, Unit("Knight").casting.actions.Count);
+        Assert.NotNull(Unit("Knight").casting.action);
+    }
+
+    [Fact]
+    public void AnotherColliderClearsTheTrigger()
+    {
+        scene.overworldPlayer.name = "Stranger";
+        Do("mouse 0 0", "Space", "wait 1.2");
+        scene.overworldPlayer.name = "OverworldPlayer";
+        Do("mouse 3 0", "Space", "wait 1");
+        Assert.False(scene.referee.inBattleTrigger);
+        Assert.False(GameObject.Find("Battle Trigger"));
+        Assert.False(scene.enemies.activeSelf);
+        Assert.True(scene.overworldPlayer.gameObject.activeSelf);
+    }
+}

@@ -10,7 +10,7 @@ public class RuleTests : Play
         Battle();
         Place("Boss Zombie", -3f, 0f);
         Cast("Mage", "Attack", -3f, 0f);
-        Assert.Equal(90f - 1f, Health("Boss Zombie"));
+        Assert.Equal(80f - 1f, Health("Boss Zombie"));
         Place("Boss Zombie", 20f, 20f);
         Place("Robot", -1f, 0f);
         Cast("Mage", "Frost Bolt", -1f, 0f);
@@ -31,7 +31,7 @@ public class RuleTests : Play
         Place("Mage", -5f, 2f);
         Cast("Knight", "Taunt", -2f, 2f);
         Assert.Equal(40f - 3f, Health("Robot"));
-        Assert.Equal(90f - 1f, Health("Boss Zombie"));
+        Assert.Equal(80f - 1f, Health("Boss Zombie"));
         Assert.Equal(35f, Health("Heal Zombie"));
         Assert.Equal(40f, Health("Mage"));
         Assert.Equal(60f, Health("Knight"));

@@ -289,7 +289,7 @@ public class JobTests : Play
     public void VictoryEndsTheBattle()
     {
         Battle();
-        foreach (UnitBehaviour enemy in scene.enemies.GetComponentsInChildren<UnitBehaviour>()) enemy.stats.health.state = 0f;
+        KillEnemies();
         Do("wait 0.1");
         Assert.False(Unit("Knight").casting.enabled);
         Assert.True(Unit("Knight").gameObject.activeInHierarchy);
@@ -316,7 +316,7 @@ public class JobTests : Play
     {
         Battle();
         Unit("Mage").inventory.AddItem(scene.lootItem);
-        foreach (UnitBehaviour enemy in scene.enemies.GetComponentsInChildren<UnitBehaviour>()) enemy.stats.health.state = 0f;
+        KillEnemies();
         Do("wait 0.1");
         Assert.Contains("Pickup: Swift Boots - Light boots", scene.View());
         Assert.Contains("[Pick Knight] Knight [Pick Mage] Mage (already obtained) [Pick Rogue] Rogue", scene.View());
@@ -330,7 +330,7 @@ public class JobTests : Play
     public void CancelLeavesTheLoot()
     {
         Battle();
-        foreach (UnitBehaviour enemy in scene.enemies.GetComponentsInChildren<UnitBehaviour>()) enemy.stats.health.state = 0f;
+        KillEnemies();
         Do("wait 0.1", "Escape");
         Assert.False(Shown<PickupScreen>());
         Assert.True(scene.overworldPlayer.gameObject.activeSelf);

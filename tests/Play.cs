@@ -36,6 +36,11 @@ public abstract class Play
         foreach (EnemyController ai in scene.enemies.GetComponentsInChildren<EnemyController>()) ai.enabled = false;
     }
 
+    protected void KillEnemies()
+    {
+        foreach (UnitBehaviour enemy in scene.enemies.GetComponentsInChildren<UnitBehaviour>()) enemy.stats.health.state = 0f;
+    }
+
     protected void Release(string name) { Unit(name).GetComponent<EnemyController>().enabled = true; }
 
     /// <summary>Selects the unit and its action with the keys, waits until it is ready, aims and casts.</summary>

@@ -88,7 +88,7 @@ namespace UnityEngine
             _activeSelf = value;
             if (was == activeInHierarchy) return;
             List<Component> subtree = new List<Component>();
-            Collect(subtree);
+            Collect(subtree, true);
             foreach (Component c in subtree)
             {
                 if (value) c.Activate();
@@ -96,11 +96,12 @@ namespace UnityEngine
             }
         }
 
-        void Collect(List<Component> list)
+        /// <summary>The components of this object and its children, depth first; activeOnly skips inactive children.</summary>
+        void Collect(List<Component> list, bool activeOnly)
         {
             list.AddRange(components);
             foreach (Transform child in transform.children)
-                if (child.gameObject._activeSelf) child.gameObject.Collect(list);
+                if (!activeOnly || child.gameObject._activeSelf) child.gameObject.Collect(list, activeOnly);
         }
 
         public bool CompareTag(string tag) { return this.tag == tag; }
@@ -122,17 +123,10 @@ namespace UnityEngine
         {
             List<T> list = new List<T>();
             List<Component> all = new List<Component>();
-            CollectAll(all);
+            Collect(all, false);
             foreach (Component c in all)
                 if (c is T found) list.Add(found);
             return list.ToArray();
-        }
-
-        void CollectAll(List<Component> list)
-        {
-            list.AddRange(components);
-            foreach (Transform child in transform.children)
-                child.gameObject.CollectAll(list);
         }
 
         public static GameObject Find(string name)

@@ -29,7 +29,7 @@ public class JobTests : Play
         Do("mouse 0 0", "Space", "wait 1.2");
         Assert.False(scene.overworldPlayer.gameObject.activeSelf);
         Assert.All(scene.party.units, u => Assert.True(u.gameObject.activeInHierarchy));
-        Assert.True(Shown<PartyScreen>() && Shown<FadeScreen>());
+        Assert.True(scene.Shown<PartyScreen>() && scene.Shown<FadeScreen>());
         Assert.True(scene.enemies.activeSelf);
     }
 
@@ -271,7 +271,7 @@ public class JobTests : Play
         Battle();
         Unit("Knight").inventory.AddItem(scene.lootItem);
         Do("B", "wait 0.02");
-        Assert.True(Shown<InventoryScreen>());
+        Assert.True(scene.Shown<InventoryScreen>());
         Assert.Equal("Select sound", scene.party.GetComponent<AudioSource>().played.name);
         Assert.Contains("Bag 0=Swift Boots art Bag 1=Empty", scene.View());
         Do("click Bag 0");
@@ -282,7 +282,7 @@ public class JobTests : Play
         Assert.DoesNotContain(Unit("Knight").casting.actions, a => a.name.StartsWith("Haste"));
         Assert.Equal(4f, Unit("Knight").stats.speed.max);
         Do("B");
-        Assert.False(Shown<InventoryScreen>());
+        Assert.False(scene.Shown<InventoryScreen>());
     }
 
     [Fact]
@@ -293,8 +293,8 @@ public class JobTests : Play
         Do("wait 0.1");
         Assert.False(Unit("Knight").casting.enabled);
         Assert.True(Unit("Knight").gameObject.activeInHierarchy);
-        Assert.False(Shown<PartyScreen>());
-        Assert.True(Shown<PickupScreen>());
+        Assert.False(scene.Shown<PartyScreen>());
+        Assert.True(scene.Shown<PickupScreen>());
         float progress = Unit("Knight").casting.timerProgress;
         Do("E", "wait 1");
         Assert.Same(Unit("Knight"), scene.party.unit);
@@ -308,7 +308,7 @@ public class JobTests : Play
         foreach (UnitBehaviour unit in scene.party.units) unit.stats.health.state = 0f;
         Do("wait 0.1");
         Assert.False(Unit("Rogue").enabled);
-        Assert.False(Shown<PartyScreen>() || Shown<PickupScreen>());
+        Assert.False(scene.Shown<PartyScreen>() || scene.Shown<PickupScreen>());
     }
 
     [Fact]
@@ -323,7 +323,7 @@ public class JobTests : Play
         Assert.False(GameObject.Find("Pick Mage").GetComponent<Button>().interactable);
         Do("click Pick Knight");
         Assert.Equal(0, Unit("Knight").inventory.FindInBag(scene.lootItem));
-        Assert.False(Shown<PickupScreen>());
+        Assert.False(scene.Shown<PickupScreen>());
     }
 
     [Fact]
@@ -332,7 +332,7 @@ public class JobTests : Play
         Battle();
         KillEnemies();
         Do("wait 0.1", "Escape");
-        Assert.False(Shown<PickupScreen>());
+        Assert.False(scene.Shown<PickupScreen>());
         Assert.True(scene.overworldPlayer.gameObject.activeSelf);
         Assert.Equal(0, Unit("Knight").inventory.bagPointer);
     }

@@ -25,8 +25,6 @@ public abstract class Play
 
     protected string Message() { return GameObject.Find("BattleText")?.GetComponentInChildren<TextMeshProUGUI>().text; }
 
-    protected bool Shown<T>() where T : Screen { return scene.screens.Get<T>().gameObject.activeSelf; }
-
     protected void Place(string name, float x, float y) { Unit(name).transform.position = new Vector3(x, y, 0f); }
 
     /// <summary>Walks the overworld player into the trigger; the enemies' AI waits until released.</summary>

@@ -16,6 +16,7 @@ public class BagWidget : MonoBehaviour
         this.index = index;
         equipButton.onClick.RemoveAllListeners();
         equipButton.onClick.AddListener(delegate { inventory.Equip(index); });
+        Refresh();
     }
 
     /// <summary>

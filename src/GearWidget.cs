@@ -15,6 +15,7 @@ public class GearWidget : MonoBehaviour
         this.slot = slot;
         unequipButton.onClick.RemoveAllListeners();
         unequipButton.onClick.AddListener(delegate { inventory.Unequip((EquipmentSlot)slot); });
+        Refresh();
     }
 
     public void Refresh()

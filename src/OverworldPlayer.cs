@@ -19,6 +19,15 @@ public class OverworldPlayer : Controller
         camera = Camera.main;
     }
 
+    /// <summary>
+    /// A walk ends when the player is deactivated; it does not go on when the player comes back.
+    /// </summary>
+    protected override void OnDisable()
+    {
+        base.OnDisable();
+        _walking = false;
+    }
+
     private void Update()
     {
         Vector3 mousePos = camera.ScreenToWorldPoint(Input.mousePosition);

@@ -44,4 +44,10 @@ public class PickupScreen : Screen
             screenRegistry.Hide<PickupScreen>();
         }
     }
+
+    /// <summary>
+    /// A unit's choice closes the pickup too, so the overworld player comes back whichever way it
+    /// is closed.
+    /// </summary>
+    void OnDisable() { overworldPlayer.SetActive(true); }
 }

@@ -103,15 +103,14 @@ public class JobTests : Play
     public void Buff()
     {
         Battle();
-        Unit("Knight").inventory.AddItem(scene.lootItem);
-        Unit("Knight").inventory.Equip(0);
-        Cast("Knight", "Haste", -4f, 0f);
-        Assert.Equal(5f + 2f, Unit("Mage").stats.speed.max);
-        Unit("Mage").casting.Reset();
+        Unit("Mage").inventory.Equip(0);
+        Cast("Mage", "Haste", -4f, 2f);
+        Assert.Equal(4f + 2f, Unit("Knight").stats.speed.max);
+        Unit("Knight").casting.Reset();
         Do("wait 1");
-        Assert.Equal(0.35f, Unit("Mage").casting.timerProgress, 2);
+        Assert.Equal(0.3f, Unit("Knight").casting.timerProgress, 2);
         Do("wait 9.1");
-        Assert.Equal(5f, Unit("Mage").stats.speed.max);
+        Assert.Equal(4f, Unit("Knight").stats.speed.max);
     }
 
     [Fact]
@@ -216,10 +215,10 @@ public class JobTests : Play
         Assert.Equal(new Vector3(8f, -2f, 0f), Unit("Boss Zombie").transform.position);
         Turn("Boss Zombie");
         Assert.Equal("Boss Zombie is Charging...", Message());
-        Assert.Equal(12f * 1.5f, Unit("Boss Zombie").stats.attack.max);
-        Unit("Boss Zombie").stats.health.state = 50f;
+        Assert.Equal(10f * 1.5f, Unit("Boss Zombie").stats.magicAtk.max);
+        Unit("Boss Zombie").stats.health.state = 40f;
         Turn("Boss Zombie");
-        if (Message() == "Boss Zombie used Heal") Assert.Equal(70f, Health("Boss Zombie"));
+        if (Message() == "Boss Zombie used Heal") Assert.Equal(40f + 2f * 15f, Health("Boss Zombie"));
         else Assert.Equal("Boss Zombie used Long Laser", Message());
         Assert.Equal("Boss Zombie used Heal" == Message(), Health("Knight") > 60f - 3f * 8.4f - 1f);
     }
@@ -269,18 +268,19 @@ public class JobTests : Play
     public void Inventory()
     {
         Battle();
-        Unit("Knight").inventory.AddItem(scene.lootItem);
-        Do("B", "wait 0.02");
+        // The Knight's bag is empty: its first slot cannot be clicked.
+        Do("B", "click Bag 0");
         Assert.True(scene.Shown<InventoryScreen>());
         Assert.Equal("Select sound", scene.party.GetComponent<AudioSource>().played.name);
+        Do("E");
         Assert.Contains("Bag 0=Swift Boots art Bag 1=Empty", scene.View());
         Do("click Bag 0");
         Assert.Contains("Gear FEET=Swift Boots art | bag Bag 0=Swift Boots art (equipped)", scene.View());
-        Assert.Contains(Unit("Knight").casting.actions, a => a.name.StartsWith("Haste"));
-        Assert.Equal(4f + 1f, Unit("Knight").stats.speed.max);
+        Assert.Contains(Unit("Mage").casting.actions, a => a.name.StartsWith("Haste"));
+        Assert.Equal(5f + 1f, Unit("Mage").stats.speed.max);
         Do("click Gear FEET");
-        Assert.DoesNotContain(Unit("Knight").casting.actions, a => a.name.StartsWith("Haste"));
-        Assert.Equal(4f, Unit("Knight").stats.speed.max);
+        Assert.DoesNotContain(Unit("Mage").casting.actions, a => a.name.StartsWith("Haste"));
+        Assert.Equal(5f, Unit("Mage").stats.speed.max);
         Do("B");
         Assert.False(scene.Shown<InventoryScreen>());
     }
@@ -315,7 +315,6 @@ public class JobTests : Play
     public void LootPickup()
     {
         Battle();
-        Unit("Mage").inventory.AddItem(scene.lootItem);
         KillEnemies();
         Do("wait 0.1");
         Assert.Contains("Pickup: Swift Boots - Light boots", scene.View());
@@ -324,6 +323,9 @@ public class JobTests : Play
         Do("click Pick Knight");
         Assert.Equal(0, Unit("Knight").inventory.FindInBag(scene.lootItem));
         Assert.False(scene.Shown<PickupScreen>());
+        // The overworld player comes back, and its walk into the trigger does not go on.
+        Assert.True(scene.overworldPlayer.gameObject.activeSelf);
+        Assert.False(scene.overworldPlayer.walking);
     }
 
     [Fact]

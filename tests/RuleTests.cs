@@ -82,8 +82,7 @@ public class RuleTests : Play
     public void InventoryRefusesDuplicatesAndOccupiedSlots()
     {
         Battle();
-        InventoryModule inventory = Unit("Knight").inventory;
-        inventory.AddItem(scene.lootItem);
+        InventoryModule inventory = Unit("Mage").inventory;
         inventory.AddItem(scene.lootItem);
         Assert.Equal(1, inventory.bagPointer);
         inventory.AddItem(Object.Instantiate(scene.lootItem));
@@ -91,10 +90,11 @@ public class RuleTests : Play
         inventory.Equip(1);
         Assert.Equal(0, inventory.gearIndices[(int)EquipmentSlot.FEET]);
         // Unequipping the selected last action leaves a valid selection.
-        while (!Unit("Knight").casting.action.name.StartsWith("Haste")) Do("W");
+        Do("E");
+        while (!Unit("Mage").casting.action.name.StartsWith("Haste")) Do("W");
         Do("B", "click Gear FEET", "wait 0.1");
-        Assert.Equal(3, Unit("Knight").casting.actions.Count);
-        Assert.NotNull(Unit("Knight").casting.action);
+        Assert.Equal(4, Unit("Mage").casting.actions.Count);
+        Assert.NotNull(Unit("Mage").casting.action);
     }
 
     [Fact]

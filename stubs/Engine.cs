@@ -17,7 +17,7 @@ namespace UnityEngine
         public static float value { get { return (float)source.NextDouble(); } }
     }
 
-    public enum KeyCode { None, Space, Return, Escape, Tab, B, E, Q, W, S }
+    public enum KeyCode { Space, Return, Escape, B, E, Q, W, S }
 
     public static class Input
     {
@@ -72,13 +72,11 @@ namespace UnityEngine
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }
     }
 
     public class SpriteRenderer : Component
     {
         public bool enabled = true;
-        public Sprite sprite;
         Material _material;
         public Material material { get { return _material ?? (_material = new Material()); } }
 

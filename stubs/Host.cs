@@ -95,9 +95,9 @@ namespace UnityEngine
 
         /// <summary>
         /// Calls the named message on the behaviour, public or not, as declared by its most derived
-        /// class. False when the class has none.
+        /// class, if it has one.
         /// </summary>
-        internal static bool Send(MonoBehaviour mb, string name, object arg = null)
+        internal static void Send(MonoBehaviour mb, string name, object arg = null)
         {
             int count = arg == null ? 0 : 1;
             if (!messages.TryGetValue((mb.GetType(), name, count), out MethodInfo method))
@@ -107,10 +107,9 @@ namespace UnityEngine
                         if (m.Name == name && m.GetParameters().Length == count) { method = m; break; }
                 messages[(mb.GetType(), name, count)] = method;
             }
-            if (method == null) return false;
+            if (method == null) return;
             try { method.Invoke(mb, count == 0 ? null : new[] { arg }); }
             catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
-            return true;
         }
     }
 }

@@ -29,7 +29,6 @@ namespace UnityEngine
             t = Mathf.Clamp(t, 0f, 1f);
             return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
         }
-        public override string ToString() { return string.Format("({0:0.00}, {1:0.00})", x, y); }
     }
 
     public struct Vector3
@@ -44,7 +43,6 @@ namespace UnityEngine
         }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-        public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static Vector3 operator *(float d, Vector3 a) { return a * d; }
         public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
@@ -78,11 +76,10 @@ namespace UnityEngine
             float angle = (float)Math.Acos(Math.Clamp(cos, -1f, 1f));
             Vector3 side = b - a * cos;
             side = side.magnitude > 1E-06f ? side.normalized : new Vector3(-a.y, a.x, 0f).normalized;
-            float turn = Math.Clamp(maxRadiansDelta, angle - PI, angle);
+            float turn = Math.Clamp(maxRadiansDelta, angle - Mathf.PI, angle);
             float length = from + Math.Clamp(to - from, -maxMagnitudeDelta, maxMagnitudeDelta);
             return (a * (float)Math.Cos(turn) + side * (float)Math.Sin(turn)) * length;
         }
-        const float PI = Mathf.PI;
     }
 
     public struct Vector4
@@ -121,8 +118,8 @@ namespace UnityEngine
 
     public struct Color
     {
-        public float r, g, b, a;
-        public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
+        public float r, g, b;
+        public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; }
         public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f); } }
         public static Color white { get { return new Color(1f, 1f, 1f); } }
     }

@@ -11,10 +11,6 @@ namespace UnityEngine
         public string name { get; set; }
 
         public static implicit operator bool(Object o) { return !ReferenceEquals(o, null); }
-        public static bool operator ==(Object a, Object b) { return ReferenceEquals(a, b); }
-        public static bool operator !=(Object a, Object b) { return !ReferenceEquals(a, b); }
-        public override bool Equals(object o) { return ReferenceEquals(this, o); }
-        public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
         public static T Instantiate<T>(T original) where T : Object
         {
@@ -58,7 +54,7 @@ namespace UnityEngine
             get { return _activeSelf && !asset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
 
-        public GameObject(string name = "New Game Object")
+        public GameObject(string name)
         {
             this.name = name;
             transform = new Transform();
@@ -164,11 +160,9 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public new string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
         public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
 
         public T GetComponentInParent<T>()
@@ -197,7 +191,7 @@ namespace UnityEngine
         public bool isActiveAndEnabled { get { return _enabled && gameObject.activeInHierarchy; } }
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum SendMessageOptions { DontRequireReceiver }
 
     public sealed class Coroutine
     {
@@ -229,20 +223,16 @@ namespace UnityEngine
             if (onEnabled && !isActiveAndEnabled) { onEnabled = false; Host.Send(this, "OnDisable"); }
         }
 
-        public Coroutine StartCoroutine(IEnumerator routine)
+        public void StartCoroutine(IEnumerator routine)
         {
             Coroutine co = new Coroutine { routine = routine, owner = this };
             if (Host.Step(co)) Host.coroutines.Add(co);
-            return co;
         }
 
-        public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
-            bool received = false;
             foreach (Component c in gameObject.components.ToArray())
-                if (c is MonoBehaviour mb) received |= Host.Send(mb, methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                throw new MissingMethodException(methodName + " has no receiver");
+                if (c is MonoBehaviour mb) Host.Send(mb, methodName, value);
         }
     }
 }

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Collider2D : Behaviour
+    public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
-        internal virtual float extent { get { return 0f; } }
+        internal abstract float extent { get; }
         public Bounds bounds { get { return new Bounds(transform.position, new Vector3(2f * extent, 2f * extent, 0f)); } }
 
         internal bool Overlaps(Vector2 center, float otherRadius)

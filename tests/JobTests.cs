@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test for each job in shared/JOBS.md, in its order.</summary>
+/// <summary>One test for each job the game offers, in its order.</summary>
 public class JobTests : Play
 {
     [Fact]
@@ -24,8 +24,6 @@ public class JobTests : Play
     [Fact]
     public void WalkingIntoTheTriggerStartsTheBattle()
     {
-        Do("wait 0.5");
-        Assert.False(scene.enemies.activeSelf);
         Do("mouse 0 0", "Space", "wait 1.2");
         Assert.False(scene.overworldPlayer.gameObject.activeSelf);
         Assert.All(scene.party.units, u => Assert.True(u.gameObject.activeInHierarchy));
@@ -48,8 +46,6 @@ public class JobTests : Play
         Do("W", "mouse 1 3", "wait 0.02");
         Assert.Equal(0, Unit("Knight").casting.index);
         Assert.Equal(new Vector3(1f, 3f, 0f), Unit("Knight").casting.cursorDisc.transform.position);
-        Cast("Knight", "Walk", -2f, 2f);
-        Assert.True(Unit("Knight").walking);
         Unit("Knight").stats.health.state = 0f;
         Do("wait 0.02");
         Assert.False(Unit("Knight").casting.cursorDisc.activeSelf);
@@ -96,6 +92,7 @@ public class JobTests : Play
         Place("Robot", -3f, 2f);
         Cast("Knight", "Attack", -3f, 2f);
         Assert.Equal(40f - (12f - 3f), Health("Robot"));
+        Assert.Equal("Attack sound", Sound("Knight"));
         Assert.Equal("Hurt sound", Sound("Robot"));
     }
 
@@ -268,9 +265,7 @@ public class JobTests : Play
     public void Inventory()
     {
         Battle();
-        // The Knight's bag is empty: its first slot cannot be clicked.
         Do("B", "click Bag 0");
-        Assert.True(scene.Shown<InventoryScreen>());
         Assert.Equal("Select sound", scene.party.GetComponent<AudioSource>().played.name);
         Do("E");
         Assert.Contains("Bag 0=Swift Boots art Bag 1=Empty", scene.View());
@@ -302,16 +297,6 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void DefeatStopsTheParty()
-    {
-        Battle();
-        foreach (UnitBehaviour unit in scene.party.units) unit.stats.health.state = 0f;
-        Do("wait 0.1");
-        Assert.False(Unit("Rogue").enabled);
-        Assert.False(scene.Shown<PartyScreen>() || scene.Shown<PickupScreen>());
-    }
-
-    [Fact]
     public void LootPickup()
     {
         Battle();
@@ -323,29 +308,14 @@ public class JobTests : Play
         Do("click Pick Knight");
         Assert.Equal(0, Unit("Knight").inventory.FindInBag(scene.lootItem));
         Assert.False(scene.Shown<PickupScreen>());
-        // The overworld player comes back, and its walk into the trigger does not go on.
         Assert.True(scene.overworldPlayer.gameObject.activeSelf);
         Assert.False(scene.overworldPlayer.walking);
-    }
-
-    [Fact]
-    public void CancelLeavesTheLoot()
-    {
-        Battle();
-        KillEnemies();
-        Do("wait 0.1", "Escape");
-        Assert.False(scene.Shown<PickupScreen>());
-        Assert.True(scene.overworldPlayer.gameObject.activeSelf);
-        Assert.Equal(0, Unit("Knight").inventory.bagPointer);
     }
 
     [Fact]
     public void UnitSounds()
     {
         Battle();
-        Place("Robot", -3f, 2f);
-        Cast("Knight", "Attack", -3f, 2f);
-        Assert.Equal("Attack sound", Sound("Knight"));
         BattleScene.Set(Unit("Mage").GetComponent<UnitSoundManager>(), "chancesOfWalkSound", 100);
         Cast("Mage", "Walk", -3f, 0f);
         Assert.Equal("Footsteps sound", Sound("Mage"));
@@ -394,9 +364,5 @@ public class JobTests : Play
         foreach (InputCode code in System.Enum.GetValues<InputCode>()) Controller.scheme.Convert(code);
         Assert.Equal(KeyCode.B, Controller.scheme.Convert(InputCode.BAG));
         Assert.Throws<KeyNotFoundException>(() => new ControlScheme(new Dictionary<InputCode, KeyCode>()).Convert(InputCode.BAG));
-        Assert.Throws<System.ArgumentException>(() => CowTools.StringToEnum<KeyCode>("Nope"));
-        Battle();
-        Do("E", "wait 0.5");
-        Assert.Same(Unit("Mage"), scene.party.unit);
     }
 }

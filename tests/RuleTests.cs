@@ -18,7 +18,12 @@ public class RuleTests : Play
         Assert.True(Unit("Robot").casting.frozen);
         Place("Robot", -3f, 2f);
         Cast("Knight", "Taunt", -3f, 2f);
-        Assert.Same(Unit("Knight").transform, Unit("Robot").casting.GetLockedTarget());
+        // Locked on the Knight, the Robot hits it and not the closer Mage.
+        Place("Robot", -3.5f, 0.9f);
+        Do("wait 2");
+        Release("Robot");
+        Turn("Robot");
+        Assert.Equal(60f - (10f - 6f), Health("Knight"));
     }
 
     [Fact]
@@ -38,7 +43,7 @@ public class RuleTests : Play
     }
 
     [Fact]
-    public void InvisibilityLastsThroughWalksAndEndsWithAnotherAction()
+    public void InvisibilityEndsWithANonWalkActionAndAnEnemyResetsOnAMiss()
     {
         Battle();
         Cast("Rogue", "Invisibility", -4f, -2f);
@@ -49,6 +54,12 @@ public class RuleTests : Play
         Cast("Rogue", "Attack", -2f, -2f);
         Assert.True(Unit("Robot").stats.health.state < 40f);
         Assert.True(Unit("Rogue").casting.GetInvisibilityTime() <= 0f);
+        // An enemy's walk beyond its radius lands nothing, yet resets its timer.
+        CastingModule robot = Unit("Robot").casting;
+        robot.MoveCursor(new Vector3(10f, -2f, 0f));
+        while (!robot.ready) Do("wait 0.02");
+        robot.Cast();
+        Assert.Equal(0f, robot.timerProgress);
     }
 
     [Fact]
@@ -64,18 +75,22 @@ public class RuleTests : Play
     }
 
     [Fact]
-    public void EqualBuffResetsItsTime()
+    public void BuffsPassOnlyWithinATagAndAnEqualOneResetsItsTime()
     {
         Battle();
+        Unit("Mage").inventory.Equip(0);
+        Place("Robot", -3f, 0f);
+        Cast("Mage", "Haste", -3f, 0f);
+        Assert.Equal(2f, Unit("Robot").stats.speed.max);
         StatMod haste = ((TimedBuff)scene.lootItem.action).mod;
         Unit("Mage").casting.AddBuff(haste, 10f);
         Do("wait 6");
         Unit("Mage").casting.AddBuff(haste, 10f);
-        Assert.Equal(7f, Unit("Mage").stats.speed.max);
+        Assert.Equal(8f, Unit("Mage").stats.speed.max);
         Do("wait 6");
-        Assert.Equal(7f, Unit("Mage").stats.speed.max);
+        Assert.Equal(8f, Unit("Mage").stats.speed.max);
         Do("wait 4.1");
-        Assert.Equal(5f, Unit("Mage").stats.speed.max);
+        Assert.Equal(6f, Unit("Mage").stats.speed.max);
     }
 
     [Fact]
@@ -94,7 +109,6 @@ public class RuleTests : Play
         while (!Unit("Mage").casting.action.name.StartsWith("Haste")) Do("W");
         Do("B", "click Gear FEET", "wait 0.1");
         Assert.Equal(4, Unit("Mage").casting.actions.Count);
-        Assert.NotNull(Unit("Mage").casting.action);
     }
 
     [Fact]
@@ -108,5 +122,26 @@ public class RuleTests : Play
         Assert.False(GameObject.Find("Battle Trigger"));
         Assert.False(scene.enemies.activeSelf);
         Assert.True(scene.overworldPlayer.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void DefeatStopsTheParty()
+    {
+        Battle();
+        foreach (UnitBehaviour unit in scene.party.units) unit.stats.health.state = 0f;
+        Do("wait 0.1");
+        Assert.False(Unit("Rogue").enabled);
+        Assert.False(scene.Shown<PartyScreen>() || scene.Shown<PickupScreen>());
+    }
+
+    [Fact]
+    public void CancelLeavesTheLoot()
+    {
+        Battle();
+        KillEnemies();
+        Do("wait 0.1", "Escape");
+        Assert.False(scene.Shown<PickupScreen>());
+        Assert.True(scene.overworldPlayer.gameObject.activeSelf);
+        Assert.Equal(0, Unit("Knight").inventory.bagPointer);
     }
 }

@@ -68,10 +68,10 @@ namespace UnityEngine
     public class Sprite : Object { }
     public class AudioClip : Object { }
 
+    /// <summary>Nothing is drawn, so a shader value set on it goes nowhere.</summary>
     public class Material : Object
     {
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        public void SetFloat(string name, float value) { floats[name] = value; }
+        public void SetFloat(string name, float value) { }
     }
 
     public class SpriteRenderer : Component

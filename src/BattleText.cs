@@ -43,6 +43,6 @@ public class BattleText : MonoBehaviour
     public void DisplayAttackMessage(string message, UnitBehaviour unit)
     {
         this.timer = 0;
-        attackTextPanel.GetComponentInChildren<TMPro.TextMeshProUGUI>().text = message;
+        attackTextPanel.GetComponentInChildren<TMPro.TextMeshProUGUI>(true).text = message;
     }
 }//end of script

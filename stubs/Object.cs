@@ -109,10 +109,14 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T GetComponentInChildren<T>()
+        /// <summary>Unless includeInactive, only a component on an object active in the hierarchy is found.</summary>
+        public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            T[] found = GetComponentsInChildren<T>();
-            return found.Length > 0 ? found[0] : default(T);
+            List<Component> all = new List<Component>();
+            Collect(all, false);
+            foreach (Component c in all)
+                if (c is T found && (includeInactive || c.gameObject.activeInHierarchy)) return found;
+            return default(T);
         }
 
         public T[] GetComponentsInChildren<T>()

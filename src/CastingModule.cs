@@ -359,12 +359,14 @@ public class CastingModule : MonoBehaviour
             // Targets outside the arc still count if their bounds cross either edge ray, so large
             // colliders partly inside the arc are hit.
             float angleDifference = Mathf.Abs(actionObjAngle - actionCursorAngle);
+            // Atan2 wraps at a half turn, so the difference is taken the short way round.
+            if (angleDifference > Mathf.PI) angleDifference = 2f * Mathf.PI - angleDifference;
             // arc is a fraction of a half turn: arc 0.25 allows about 0.785 radians either side of
             // the cursor direction.
             float maxAngle = action.arc * Mathf.PI;
 
-            Ray CCWray = new Ray(actionPosition, Vector3.RotateTowards(vectorFromActionCursor, actionPosition, -maxAngle, 0f));
-            Ray CWray = new Ray(actionPosition, Vector3.RotateTowards(vectorFromActionCursor, actionPosition, maxAngle, 0f));
+            Ray CCWray = new Ray(actionPosition, new Vector2(Mathf.Cos(actionCursorAngle + maxAngle), Mathf.Sin(actionCursorAngle + maxAngle)));
+            Ray CWray = new Ray(actionPosition, new Vector2(Mathf.Cos(actionCursorAngle - maxAngle), Mathf.Sin(actionCursorAngle - maxAngle)));
             
             if (angleDifference > maxAngle && 
                 !entityHit.GetComponent<Collider2D>().bounds.IntersectRay(CCWray) && 

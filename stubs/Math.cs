@@ -8,6 +8,8 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
+        public static float Cos(float f) { return (float)Math.Cos(f); }
+        public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
         public static bool Approximately(float a, float b)
         {
@@ -52,7 +54,6 @@ namespace UnityEngine
         public override int GetHashCode() { return HashCode.Combine(x, y, z); }
         public override string ToString() { return string.Format("({0:0.00}, {1:0.00}, {2:0.00})", x, y, z); }
 
-        static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
@@ -60,25 +61,6 @@ namespace UnityEngine
             Vector3 path = target - current;
             float distance = path.magnitude;
             return distance <= maxDistanceDelta || distance == 0f ? target : current + path / distance * maxDistanceDelta;
-        }
-
-        /// <summary>
-        /// Turns current toward target by at most maxRadiansDelta (away from it when negative, no
-        /// further than the opposite direction); its length moves toward target's by at most
-        /// maxMagnitudeDelta.
-        /// </summary>
-        public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
-        {
-            float from = current.magnitude, to = target.magnitude;
-            if (from == 0f || to == 0f) return MoveTowards(current, target, maxMagnitudeDelta);
-            Vector3 a = current / from, b = target / to;
-            float cos = Dot(a, b);
-            float angle = (float)Math.Acos(Math.Clamp(cos, -1f, 1f));
-            Vector3 side = b - a * cos;
-            side = side.magnitude > 1E-06f ? side.normalized : new Vector3(-a.y, a.x, 0f).normalized;
-            float turn = Math.Clamp(maxRadiansDelta, angle - Mathf.PI, angle);
-            float length = from + Math.Clamp(to - from, -maxMagnitudeDelta, maxMagnitudeDelta);
-            return (a * (float)Math.Cos(turn) + side * (float)Math.Sin(turn)) * length;
         }
     }
 

@@ -40,6 +40,17 @@ public class RuleTests : Play
         Assert.Equal(35f, Health("Heal Zombie"));
         Assert.Equal(40f, Health("Mage"));
         Assert.Equal(60f, Health("Knight"));
+        // Aimed straight left, a target a hair below the line is inside the arc.
+        Place("Boss Zombie", 20f, 20f);
+        Place("Heal Zombie", 20f, 22f);
+        Place("Mage", 20f, 24f);
+        Place("Robot", -5.4f, 1.9f);
+        Cast("Knight", "Attack", -6f, 2f);
+        Assert.Equal(37f - 9f, Health("Robot"));
+        // A target outside the arc whose collider crosses its edge, 45 degrees below the aim, is hit.
+        Place("Robot", -3.35f, 0.874f);
+        Cast("Knight", "Attack", -2f, 2f);
+        Assert.Equal(28f - 9f, Health("Robot"));
     }
 
     [Fact]

@@ -121,12 +121,15 @@ public class CastingModule : MonoBehaviour
     public void Reset() { timer = 0f; }
 
     bool freeze_co = false;
+    // Counts the freezes begun, so only the latest timed one ends a freeze.
+    int freezeCount;
     public bool frozen { get { return freeze_co; } }
     IEnumerator Freeze_CO(float duration)
     {
+        int count = ++freezeCount;
         freeze_co = true;
         yield return new WaitForSeconds(duration);
-        freeze_co = false;
+        if (count == freezeCount) freeze_co = false;
     }
     /// <summary>
     /// A duration of zero or less freezes until Unfreeze; a timed freeze is ignored while already
@@ -135,7 +138,10 @@ public class CastingModule : MonoBehaviour
     public void Freeze(float duration = 0f)
     {
         if (duration <= 0f)
+        {
+            freezeCount++;
             freeze_co = true;
+        }
         else if (!freeze_co)
             StartCoroutine(Freeze_CO(duration));
     }

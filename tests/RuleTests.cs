@@ -74,7 +74,7 @@ public class RuleTests : Play
     }
 
     [Fact]
-    public void TimedFreezeDoesNotExtendAFreeze()
+    public void FreezesNeitherExtendNorLiftEachOther()
     {
         Battle();
         CastingModule robot = Unit("Robot").casting;
@@ -83,6 +83,19 @@ public class RuleTests : Play
         robot.Freeze(5f);
         Do("wait 1.1");
         Assert.False(robot.frozen);
+        // The end of an older timed freeze lifts neither a freeze until Unfreeze nor a newer one.
+        robot.Freeze(2f);
+        Do("wait 1");
+        robot.Freeze();
+        Do("wait 1.1");
+        Assert.True(robot.frozen);
+        robot.Unfreeze();
+        robot.Freeze(2f);
+        Do("wait 1");
+        robot.Unfreeze();
+        robot.Freeze(2f);
+        Do("wait 1.1");
+        Assert.True(robot.frozen);
     }
 
     [Fact]

@@ -494,6 +494,7 @@ public class CastingModule : MonoBehaviour
                 RemoveBuff(activeBuffs[i]);
                 activeBuffs.RemoveAt(i);
                 activeBuffTimers.RemoveAt(i);
+                i--;
             }
         }
 

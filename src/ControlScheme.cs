@@ -24,7 +24,7 @@ public class ControlScheme
         }
     }
 
-    public string ToString() {
+    public override string ToString() {
         string result = "";
         foreach (InputCode code in map.Keys) {
             result += string.Format("{0} : {1}\n", code, map[code]);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml.Linq;
 using UnityEngine;
 
@@ -31,10 +32,10 @@ public class Stat
 
     public Stat(XElement element)
     {
-        baseMin = float.Parse(element.Element("min").Value);
+        baseMin = float.Parse(element.Element("min").Value, CultureInfo.InvariantCulture);
         _min = baseMin;
 
-        baseMax = float.Parse(element.Element("max").Value);
+        baseMax = float.Parse(element.Element("max").Value, CultureInfo.InvariantCulture);
         _max = baseMax;
 
         _state = _max;

@@ -14,7 +14,7 @@ public class StatMod
     /// <summary>
     /// Magnitudes compare approximately, so 1.5 and 1.5000001 count as the same buff.
     /// </summary>
-    public bool Equals(object o)
+    public override bool Equals(object o)
     {
         if (o is StatMod)
         {

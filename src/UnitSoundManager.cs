@@ -8,6 +8,8 @@ public class UnitSoundManager : MonoBehaviour
     private AudioSource soundEffects;
     public AudioClip genericSound, damageSound, healSound;
     public int chancesOfWalkSound;
+    // One generator for every unit: generators made at the same moment would roll alike.
+    private static readonly System.Random seed = new System.Random();
 
     void Awake()
     {
@@ -17,9 +19,6 @@ public class UnitSoundManager : MonoBehaviour
 
     public void CastingSound(TimedAction action)
     {
-
-        System.Random seed = new System.Random();
-
         // The match is by exact type name, so a subclass of TimedWalk takes the else branch.
         if (action.GetType().Name == "TimedWalk")
         {

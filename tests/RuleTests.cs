@@ -47,7 +47,7 @@ public class RuleTests : Play
         Place("Robot", -5.4f, 1.9f);
         Cast("Knight", "Attack", -6f, 2f);
         Assert.Equal(37f - 9f, Health("Robot"));
-        // A target outside the arc whose collider crosses its edge, 45 degrees below the aim, is hit.
+        // A target 60 degrees below the aim, outside the arc's 45, is hit where its collider crosses the edge.
         Place("Robot", -3.35f, 0.874f);
         Cast("Knight", "Attack", -2f, 2f);
         Assert.Equal(28f - 9f, Health("Robot"));

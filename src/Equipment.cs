@@ -5,7 +5,7 @@ public class Equipment : ScriptableObject
 {
     [SerializeField] EquipmentSlot _slot;
     [SerializeField] Sprite _icon;
-    [SerializeField] new string _name;
+    [SerializeField] string _name;
     [SerializeField, TextArea] string _description;
     [SerializeField] TimedAction _action;
     [SerializeField] StatMod _mod;

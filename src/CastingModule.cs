@@ -43,7 +43,7 @@ public class CastingModule : MonoBehaviour
 
     Transform lockedTarget;
     float targetLockTimer;
-    float invisiblityTime;
+    float invisibilityTime;
 
     List<StatMod> activeBuffs = new List<StatMod>();
     List<float> activeBuffTimers = new List<float>();
@@ -226,12 +226,12 @@ public class CastingModule : MonoBehaviour
 
     public float GetInvisibilityTime()
     {
-        return invisiblityTime;
+        return invisibilityTime;
     }
 
     public void SetInvisibilityTime(float invisDuration)
     {
-        invisiblityTime = invisDuration;
+        invisibilityTime = invisDuration;
     }
 
     /// <summary>
@@ -433,8 +433,8 @@ public class CastingModule : MonoBehaviour
             timer = 0f;
 
             // Any other successful action ends invisibility; walking and invisibility keep it.
-            if (!action.name.Contains("Walk") && !action.name.Contains("Invisibility") && invisiblityTime > 0f)
-                invisiblityTime = -1;
+            if (!action.name.Contains("Walk") && !action.name.Contains("Invisibility") && invisibilityTime > 0f)
+                invisibilityTime = -1;
         }
     }
 
@@ -510,6 +510,6 @@ public class CastingModule : MonoBehaviour
             }
         }
 
-        if (invisiblityTime > 0f) invisiblityTime -= Time.deltaTime;
+        if (invisibilityTime > 0f) invisibilityTime -= Time.deltaTime;
     }
 }

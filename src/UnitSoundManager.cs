@@ -9,7 +9,7 @@ public class UnitSoundManager : MonoBehaviour
     public AudioClip genericSound, damageSound, healSound;
     public int chancesOfWalkSound;
     // One generator for every unit: generators made at the same moment would roll alike.
-    private static readonly System.Random seed = new System.Random();
+    private static readonly System.Random random = new System.Random();
 
     void Awake()
     {
@@ -23,7 +23,7 @@ public class UnitSoundManager : MonoBehaviour
         if (action.GetType().Name == "TimedWalk")
         {
             // Next(1,101) yields 1 to 100, so chancesOfWalkSound acts as a percentage.
-            if (seed.Next(1,101) <= chancesOfWalkSound)
+            if (random.Next(1,101) <= chancesOfWalkSound)
             {
                 // Assigning the clip restarts the single source and cuts off any sound still
                 // playing.

@@ -32,14 +32,14 @@ public class BossController : EnemyController
         {
             if (unit.casting.ready)
             {
-                Vector3 retreat;
+                Vector3 cursorPosition;
                 Vector3 enemyDistance = FindClosestEnemy();
                 if (retreatCounter < 3 )
                 {// if he hasnt attacked the given number of turns 
                     if(enemyDistance.magnitude < attackDistance || StaticMethods.ApproxDistValues(enemyDistance.magnitude, attackDistance))
                     {// if he can use his close range attack 
                         // The cursor goes straight onto the closest enemy.
-                        retreat = transform.position + enemyDistance;
+                        cursorPosition = transform.position + enemyDistance;
                         unit.casting.ActionSeek("BossAttack");
                         battleText.DisplayAttackMessage("Boss Zombie used Claw Spin", unit);
                     }
@@ -49,11 +49,11 @@ public class BossController : EnemyController
                         {// if He can get into range to use his attack
                             // The boss walks only far enough to stop attackDistance short of the
                             // enemy. An enemy 8 away with reach 3 means a walk of 5.
-                            retreat = transform.position + (enemyDistance.normalized * (enemyDistance.magnitude - attackDistance));
+                            cursorPosition = transform.position + (enemyDistance.normalized * (enemyDistance.magnitude - attackDistance));
                         }
                         else
                         {
-                            retreat = transform.position + (enemyDistance.normalized * unit.stats.endurance.max);
+                            cursorPosition = transform.position + (enemyDistance.normalized * unit.stats.endurance.max);
                         }
                         unit.casting.ActionSeek("Walk");
                     }
@@ -64,15 +64,15 @@ public class BossController : EnemyController
                         // endurance.
                         if (unit.stats.endurance.max + attackDistance > enemyDistance.magnitude)
                         {
-                            retreat = transform.position + (enemyDistance.normalized * (enemyDistance.magnitude - attackDistance));
+                            cursorPosition = transform.position + (enemyDistance.normalized * (enemyDistance.magnitude - attackDistance));
                         }
                         else
                         {
-                            retreat = transform.position + (enemyDistance.normalized * unit.stats.endurance.max);
+                            cursorPosition = transform.position + (enemyDistance.normalized * unit.stats.endurance.max);
                         }
                         unit.casting.ActionSeek("Walk");
                     }
-                    unit.casting.MoveCursor(retreat);
+                    unit.casting.MoveCursor(cursorPosition);
                     retreatCounter++;
                 }
                 else if(retreatCounter == 3 )
@@ -82,16 +82,16 @@ public class BossController : EnemyController
                     // and the counter still advances.
                     if (enemyDistance.magnitude < unit.stats.endurance.max || StaticMethods.ApproxDistValues(enemyDistance.magnitude, unit.stats.endurance.max))
                     {// if he has the movement needed to get away
-                        retreat = transform.position + (enemyDistance.normalized * -unit.stats.endurance.max);
-                        unit.casting.MoveCursor(retreat);
+                        cursorPosition = transform.position + (enemyDistance.normalized * -unit.stats.endurance.max);
+                        unit.casting.MoveCursor(cursorPosition);
                         unit.casting.ActionSeek("Walk");
                     }
                     retreatCounter++;
                 }
                 else if(retreatCounter == 4)
                 {//then the boss charges up a powerful attack for the next turn
-                    retreat = transform.position;
-                    unit.casting.MoveCursor(retreat);
+                    cursorPosition = transform.position;
+                    unit.casting.MoveCursor(cursorPosition);
                     unit.casting.ActionSeek("Charge");
                     battleText.DisplayAttackMessage("Boss Zombie is Charging...", unit);
                     retreatCounter++;
@@ -101,16 +101,16 @@ public class BossController : EnemyController
                     // Healing and the long shot each have an even chance.
                     if (Random.value > 0.5)
                     {//when the boss has made it to the conter reset he randomly chooses between healing or attacking
-                        retreat = transform.position;
-                        unit.casting.MoveCursor(retreat);
+                        cursorPosition = transform.position;
+                        unit.casting.MoveCursor(cursorPosition);
                         unit.casting.ActionSeek("BossHeal");
                         battleText.DisplayAttackMessage("Boss Zombie used Heal", unit);
                     }
                     else
                     {
                         // The aim point lies at BossShoot's full radius toward the closest enemy.
-                        retreat = transform.position + (enemyDistance.normalized * unit.casting.ReturnAction("BossShoot").radius);
-                        unit.casting.MoveCursor(retreat);
+                        cursorPosition = transform.position + (enemyDistance.normalized * unit.casting.ReturnAction("BossShoot").radius);
+                        unit.casting.MoveCursor(cursorPosition);
                         unit.casting.ActionSeek("BossShoot");
                         battleText.DisplayAttackMessage("Boss Zombie used Long Laser", unit);
                     }

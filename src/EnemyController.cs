@@ -50,14 +50,14 @@ public class EnemyController : MonoBehaviour
             if (unit.casting.ready)
             {
                 //find target and what we are going to do about it
-                Vector3 attackRange;
+                Vector3 cursorPosition;
                 Vector3 enemyDistance = FindClosestEnemy();
                 // Distances that ApproxDistValues judges equal to the reach also count as in
                 // range.
                 if (enemyDistance.magnitude < attackDistance || StaticMethods.ApproxDistValues(enemyDistance.magnitude, attackDistance))
                 {
                     //if we are close enough to the target attack it
-                    attackRange = transform.position + enemyDistance;
+                    cursorPosition = transform.position + enemyDistance;
                     battleText.DisplayAttackMessage("Robot used bash attack", unit);
                     unit.casting.ActionSeek("Attack");
                 }
@@ -67,12 +67,12 @@ public class EnemyController : MonoBehaviour
                     if (enemyDistance.magnitude <= unit.stats.endurance.max)
                     {
                         // if we need to move less than our max endurance
-                        attackRange = transform.position + (enemyDistance.normalized * (enemyDistance.magnitude - attackDistance));
+                        cursorPosition = transform.position + (enemyDistance.normalized * (enemyDistance.magnitude - attackDistance));
                     }
                     else
                     {
                         //if we need to move more than our max endurance
-                        attackRange = transform.position + (enemyDistance.normalized * unit.stats.endurance.max);
+                        cursorPosition = transform.position + (enemyDistance.normalized * unit.stats.endurance.max);
                     }
                     unit.casting.ActionSeek("Walk");
                 }
@@ -82,17 +82,17 @@ public class EnemyController : MonoBehaviour
                     if (unit.stats.endurance.max + attackDistance <= enemyDistance.magnitude)
                     {
                         // if we can't get into attackable distance
-                        attackRange = transform.position + (enemyDistance.normalized * unit.stats.endurance.max);
+                        cursorPosition = transform.position + (enemyDistance.normalized * unit.stats.endurance.max);
                     }
                     else
                     {
                         // if we can get in attackable distance
-                        attackRange = transform.position + (enemyDistance.normalized * (enemyDistance.magnitude - attackDistance));
+                        cursorPosition = transform.position + (enemyDistance.normalized * (enemyDistance.magnitude - attackDistance));
                     }
                     unit.casting.ActionSeek("Walk");
                 }
                 //move the cursor to our targeted location
-                unit.casting.MoveCursor(attackRange);
+                unit.casting.MoveCursor(cursorPosition);
                 unit.casting.Cast();
             }
         }

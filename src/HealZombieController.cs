@@ -32,14 +32,14 @@ public class HealZombieController : EnemyController
                 // when the radius is positive, so the unit takes a walk with zero direction and
                 // the cursor stays on itself.
                 Vector3 distanceToAlly = FindClosestAlly();
-                Vector3 healRange;
+                Vector3 cursorPosition;
 
                 // if within the radius of the ally it heals
                 if (((maxShootDist > distanceToAlly.magnitude) || StaticMethods.ApproxDistValues(distanceToAlly.magnitude, maxShootDist))
                     && ((distanceToAlly.magnitude > minShootDist)
                     || StaticMethods.ApproxDistValues(distanceToAlly.magnitude, minShootDist)))
                 {
-                    healRange = transform.position + distanceToAlly;
+                    cursorPosition = transform.position + distanceToAlly;
                     battleText.DisplayAttackMessage("Heal Zombie used Healing Ray", unit);
                     unit.casting.ActionSeek("ZombieHealRay");
                 }
@@ -53,11 +53,11 @@ public class HealZombieController : EnemyController
                         // reach the band edge. An ally 20 away gets a full 5-unit walk.
                         if (unit.stats.endurance.max + maxShootDist > distanceToAlly.magnitude)
                         { // if he moves far enough to use his shoot range
-                            healRange = transform.position + (distanceToAlly.normalized * (distanceToAlly.magnitude - maxShootDist));
+                            cursorPosition = transform.position + (distanceToAlly.normalized * (distanceToAlly.magnitude - maxShootDist));
                         }
                         else
                         {// if he can't use his shoot range
-                            healRange = transform.position + (distanceToAlly.normalized * unit.stats.endurance.max);
+                            cursorPosition = transform.position + (distanceToAlly.normalized * unit.stats.endurance.max);
                         }
                         unit.casting.ActionSeek("Walk");
                     }
@@ -67,16 +67,16 @@ public class HealZombieController : EnemyController
                             // The offset is negative here, so the unit steps away until it is
                             // maxShootDist from the ally. With the ally 2 away and radius 8, it
                             // steps back 6.
-                            healRange = transform.position + (distanceToAlly.normalized * (distanceToAlly.magnitude - maxShootDist));
+                            cursorPosition = transform.position + (distanceToAlly.normalized * (distanceToAlly.magnitude - maxShootDist));
                         }
                         else {
-                            healRange = transform.position + (distanceToAlly.normalized * - unit.stats.endurance.max);
+                            cursorPosition = transform.position + (distanceToAlly.normalized * - unit.stats.endurance.max);
                         }
                         unit.casting.ActionSeek("Walk");
                     }
                 }
 
-                unit.casting.MoveCursor(healRange);
+                unit.casting.MoveCursor(cursorPosition);
                 unit.casting.Cast();
             }
         }

@@ -343,7 +343,6 @@ public class CastingModule : MonoBehaviour
         // A zero-direction circle cast acts as an overlap query at the disc position.
         RaycastHit2D[] hits = Physics2D.CircleCastAll(actionDiscPosition, action.radius, Vector2.zero);
         List<Transform> enemiesHit = new List<Transform>();
-        int hitCount = 0;
 
         foreach (RaycastHit2D hit in hits)
         {
@@ -354,11 +353,10 @@ public class CastingModule : MonoBehaviour
             // Calculate two limiting angles (clockwise and counter-clockwise)
             // against which we'll test the angle of the hit object (entity).
             Vector2 objectPosition = entityHit.position;
-            Vector2 actionPosition = actionDiscPosition;
-            Vector2 vectorFromActionObj = objectPosition - actionPosition;
+            Vector2 vectorFromActionObj = objectPosition - actionDiscPosition;
 
             var cursorPosition = cursorDisc.transform.position;
-            Vector2 vectorFromActionCursor = (Vector2)cursorPosition - actionPosition;
+            Vector2 vectorFromActionCursor = (Vector2)cursorPosition - actionDiscPosition;
 
             float actionObjAngle = Mathf.Atan2(vectorFromActionObj.y, vectorFromActionObj.x);
             float actionCursorAngle = Mathf.Atan2(vectorFromActionCursor.y, vectorFromActionCursor.x);
@@ -371,8 +369,8 @@ public class CastingModule : MonoBehaviour
             // the cursor direction.
             float maxAngle = action.arc * Mathf.PI;
 
-            Ray CCWray = new Ray(actionPosition, new Vector2(Mathf.Cos(actionCursorAngle + maxAngle), Mathf.Sin(actionCursorAngle + maxAngle)));
-            Ray CWray = new Ray(actionPosition, new Vector2(Mathf.Cos(actionCursorAngle - maxAngle), Mathf.Sin(actionCursorAngle - maxAngle)));
+            Ray CCWray = new Ray(actionDiscPosition, new Vector2(Mathf.Cos(actionCursorAngle + maxAngle), Mathf.Sin(actionCursorAngle + maxAngle)));
+            Ray CWray = new Ray(actionDiscPosition, new Vector2(Mathf.Cos(actionCursorAngle - maxAngle), Mathf.Sin(actionCursorAngle - maxAngle)));
             
             if (angleDifference > maxAngle && 
                 !entityHit.GetComponent<Collider2D>().bounds.IntersectRay(CCWray) && 
@@ -380,10 +378,9 @@ public class CastingModule : MonoBehaviour
                 continue;
 
             enemiesHit.Add(entityHit);
-            hitCount++;
 
             // The sweep stops once maxTargetCount targets are collected.
-            if (hitCount == action.maxTargetCount) break;
+            if (enemiesHit.Count == action.maxTargetCount) break;
         }
 
         return enemiesHit;

@@ -16,7 +16,7 @@ public class UnitAnimator : MonoBehaviour
     void Update()
     {
         // This is the offset from the unit to the cursor disc.
-        unitDirection = new Vector3(unit.casting.cursorDisc.transform.position.x - transform.position.x, unit.casting.cursorDisc.transform.position.y - transform.position.y, unit.casting.cursorDisc.transform.position.z - transform.position.z);
+        unitDirection = unit.casting.cursorDisc.transform.position - transform.position;
         // The facing only follows the cursor while standing, so a walking unit keeps its last
         // facing.
         if (!unit.walking)

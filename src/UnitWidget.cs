@@ -33,7 +33,7 @@ public class UnitWidget : MonoBehaviour
         }
 
         marker.enabled = unit.selected;
-        marker.color = unit.alive? new Color(1f, 0f, 0f) : new Color(0.5f, 0.5f, 0.5f);
+        marker.color = unit.alive? Color.red : Color.grey;
     }
 
     /// <summary>

@@ -103,6 +103,7 @@ namespace UnityEngine
         public float r, g, b;
         public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; }
         public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f); } }
+        public static Color red { get { return new Color(1f, 0f, 0f); } }
         public static Color white { get { return new Color(1f, 1f, 1f); } }
     }
 
